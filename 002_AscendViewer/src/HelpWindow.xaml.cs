@@ -275,9 +275,9 @@ namespace AscendViewer {
             set {
                 if(_axisOverlayState == value) { return; }
 
-                // Both axis sets are detached only when leaving a state other than Normal. Going
-                // from Normal to Selected attaches the thick axes alongside the thin ones.
-                if(_axisOverlayState != OverlayState.Normal) {
+                // Both axis sets are detached when leaving a shown state, so only the set of the
+                // new state stays attached.
+                if(_axisOverlayState != OverlayState.Hidden) {
                     _axesNormal.Parent = null;
                     _axesSelected.Parent = null;
                 }
@@ -582,10 +582,9 @@ namespace AscendViewer {
             set {
                 if(_axisOverlayState == value) { return; }
 
-                // As for the model axes, but both sets are also detached when going to Hidden, so
-                // unticking the armature hides them. They attach through BoneParent, so the axes
+                // Same detach rule as the model axes, but attached through BoneParent so the axes
                 // follow the bone alias.
-                if(_axisOverlayState != OverlayState.Normal || value == OverlayState.Hidden) {
+                if(_axisOverlayState != OverlayState.Hidden) {
                     _axesNormal.BoneParent = null;
                     _axesSelected.BoneParent = null;
                 }
@@ -635,8 +634,9 @@ namespace AscendViewer {
                 BoneOverlayState = OverlayState.Selected;
             }
             else {
-                AxisOverlayState = OverlayState.Normal;
-                BoneOverlayState = OverlayState.Normal;
+                // A bone of an unticked armature goes back to hidden.
+                AxisOverlayState = Armature.IsActive ? OverlayState.Normal : OverlayState.Hidden;
+                BoneOverlayState = Armature.IsActive ? OverlayState.Normal : OverlayState.Hidden;
             }
         }
     }
