@@ -244,37 +244,37 @@ namespace Ascend
         {
             get
             {
-                // Each name below holds one cofactor of the 3x3 part, already in its transposed
-                // (adjugate) position.
-                var m33_m21 = M22 * M33 - M23 * M32;
-                var m33_m31 = M13 * M32 - M12 * M33;
-                var m21_m31 = M12 * M23 - M13 * M22;
-                var m33_m11 = M23 * M31 - M21 * M33;
-                var m33_m12 = M11 * M33 - M13 * M31;
-                var m31_m11 = M13 * M21 - M11 * M23;
-                var m21_m12 = M21 * M32 - M22 * M31;
-                var m32_m12 = M12 * M31 - M11 * M32;
-                var m12_m11 = M11 * M22 - M12 * M21;
+                // Each aij below is entry (i, j) of the adjugate: the cofactor Cji of the 3x3 part,
+                // already in its transposed position.
+                var a11 = M22 * M33 - M23 * M32;
+                var a12 = M13 * M32 - M12 * M33;
+                var a13 = M12 * M23 - M13 * M22;
+                var a21 = M23 * M31 - M21 * M33;
+                var a22 = M11 * M33 - M13 * M31;
+                var a23 = M13 * M21 - M11 * M23;
+                var a31 = M21 * M32 - M22 * M31;
+                var a32 = M12 * M31 - M11 * M32;
+                var a33 = M11 * M22 - M12 * M21;
 
                 // This is the expansion along the first row, M11·C11 + M12·C12 + M13·C13.
-                var determinant = M13 * m21_m12 + M12 * m33_m11 + M11 * m33_m21;
+                var determinant = M13 * a31 + M12 * a21 + M11 * a11;
 
                 if (determinant == 0)
                 {
                     return null;
                 }
 
-                var m11 = m33_m21 / determinant;
-                var m12 = m33_m31 / determinant;
-                var m13 = m21_m31 / determinant;
+                var m11 = a11 / determinant;
+                var m12 = a12 / determinant;
+                var m13 = a13 / determinant;
 
-                var m21 = m33_m11 / determinant;
-                var m22 = m33_m12 / determinant;
-                var m23 = m31_m11 / determinant;
+                var m21 = a21 / determinant;
+                var m22 = a22 / determinant;
+                var m23 = a23 / determinant;
 
-                var m31 = m21_m12 / determinant;
-                var m32 = m32_m12 / determinant;
-                var m33 = m12_m11 / determinant;
+                var m31 = a31 / determinant;
+                var m32 = a32 / determinant;
+                var m33 = a33 / determinant;
 
                 // A pure translation B = (1, 2, 3) with identity M inverts to B = (-1, -2, -3).
                 var b1 = -(m11 * B1 + m12 * B2 + m13 * B3);
